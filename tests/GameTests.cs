@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -40,5 +41,115 @@ public class GameTests
         AssertLine(0, 0, 2.12f, 2.12f);
         Program.Drag(1, -2, 1, 1.2f);
         AssertLine(0, 0, 0.7f, 0.7f, 2.82f, -1.42f);
+    }
+
+    [Fact]
+    public void WinningShowsTheNextLevel()
+    {
+        Program.Drag(-2, 2, 1.5f, 2, release: false);
+        var finish = Program.Find("Finish");
+        Assert.True(finish.GetComponent<Animator>().enabled);
+        Assert.Equal(("ItemLayer2", 1), (finish.GetComponent<SpriteRenderer>().sortingLayerName, finish.GetComponent<SpriteRenderer>().sortingOrder));
+        Assert.All(new[] { "Wall", "Traffic" }, name => Assert.False(Program.Find(name).activeSelf));
+        Assert.DoesNotContain(GameObject.all, o => o.name.StartsWith("Arrow"));
+        Assert.True(GameController.freeze);
+        var laser = Program.Find("Laser").GetComponent<LineRenderer>();
+        var level1 = Program.Find("Level1");
+        Wait(1);
+        Assert.False(laser.enabled);
+        Wait(2);
+        Assert.False(level1.activeInHierarchy);
+        Assert.True(Program.Find("Level2").activeInHierarchy);
+        Assert.Equal((2, 0, false), (GameController.level, GameController.touchCount, GameController.freeze));
+    }
+
+    [Fact]
+    public void CarsSlideAlongTheirAxisAndStopAtTheWall()
+    {
+        Program.Drag(1, -2, 3, -1);
+        AssertAt(1, -1, Program.Find("Car2").transform.position);
+        var car1 = Program.Find("Car1");
+        Program.Drag(-2, 2, -4, 5, release: false);
+        AssertAt(-3, 2, car1.transform.position);
+        Assert.Equal(RigidbodyType2D.Static, car1.GetComponent<Rigidbody2D>().bodyType);
+        Assert.Equal(2, GameController.touchCount);
+    }
+
+    [Fact]
+    public void TheHandGivesWayToArrowsAfterTheFirstDrag()
+    {
+        Assert.True(Program.Find("Hand").activeSelf);
+        Program.Drag(1, -2, 1, -1);
+        Assert.Equal((false, true, true), (Program.Find("Hand").activeSelf, Program.Find("Arrow1").activeSelf, Program.Find("Arrow2").activeSelf));
+    }
+
+    [Fact]
+    public void TheHudShowsLevelAndMoves()
+    {
+        Program.Drag(1, -2, 1, -1);
+        Assert.Equal(("1", "1"), (Program.Find("HUD").GetComponent<Text>().text, Program.Find("Moves").GetComponent<Text>().text));
+    }
+
+    [Fact]
+    public void TrafficPausesWhenACarEntersIt()
+    {
+        var traffic = Program.Find("Traffic");
+        Assert.Contains(traffic.GetComponent<SpriteRenderer>().sprite, traffic.GetComponent<RandomCar>().spriteArray);
+        Program.Drag(1, -2, 1, -3.5f);
+        Wait(0.5f);
+        Assert.False(traffic.GetComponent<Animator>().enabled);
+        Wait(2.5f);
+        Assert.True(traffic.GetComponent<Animator>().enabled);
+    }
+
+    [Fact]
+    public void RestartBringsBackLevelOne()
+    {
+        Program.Drag(-2, 2, 1.5f, 2);
+        Program.Find("Buttons").GetComponent<Restart>().RestartScene();
+        Engine.Frame(0.1f);
+        AssertAt(-2, 2, Program.Find("Car1").transform.position);
+        Assert.True(Program.Find("Wall").activeSelf);
+        Assert.Equal((1, 0, false), (GameController.level, GameController.touchCount, GameController.freeze));
+    }
+
+    [Fact]
+    public void PanelsShowAndHide()
+    {
+        var panels = Program.Find("Buttons").GetComponent<SwitcherToPanels>();
+        panels.ShowPanelF();
+        Assert.True(Program.Find("Menu").activeSelf);
+        panels.HidePanelF();
+        Assert.False(Program.Find("Menu").activeSelf);
+        panels.ShowHideF();
+        Assert.Equal((true, false), (Program.Find("Menu").activeSelf, Program.Find("HUD").activeSelf));
+    }
+
+    [Fact]
+    public void QuitRaisesQuitting()
+    {
+        var quit = false;
+        System.Action raised = () => quit = true;
+        Application.quitting += raised;
+        Program.Find("Buttons").GetComponent<CloseGame>().CloseApp();
+        Application.quitting -= raised;
+        Assert.True(quit);
+    }
+
+    // Paths beside the jobs': a frozen drag, and a ray that meets something other than a car.
+    [Fact]
+    public void AFrozenDragMovesNothing()
+    {
+        GameController.freeze = true;
+        Program.Drag(-2, 2, 0, 2);
+        AssertAt(-2, 2, Program.Find("Car1").transform.position);
+    }
+
+    [Fact]
+    public void TheRayEndsOnAnythingButACar()
+    {
+        Program.Find("Wall").transform.position = new Vector2(1.5f, 1);
+        Engine.Frame(0.1f);
+        AssertLine(0, 0, 1, 1);
     }
 }
