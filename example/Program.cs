@@ -166,8 +166,9 @@ public static class Program
         level2.AddComponent<SetLvl>().setLvl = 2;
 
         // The scene loader sets the private serialized fields.
-        foreach (var (field, value) in new[] { ("startPoint", new Vector2(0, 0)), ("direction", new Vector2(1, 1)) })
-            typeof(ReflectRays).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(rays, value);
+        const BindingFlags serialized = BindingFlags.Instance | BindingFlags.NonPublic;
+        typeof(ReflectRays).GetField("startPoint", serialized).SetValue(rays, new Vector2(0, 0));
+        typeof(ReflectRays).GetField("direction", serialized).SetValue(rays, new Vector2(1, 1));
         rays.notActiveScene = new[] { wall, traffic };
         rays.activeScene2 = level2;
         rays.activateAnim = finish;

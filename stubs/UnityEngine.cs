@@ -106,7 +106,7 @@ public static class Engine
 
     internal static void Run(MonoBehaviour owner, IEnumerator routine)
     {
-        if (routine.MoveNext()) coroutines.Add((owner, routine, time + ((routine.Current as WaitForSeconds)?.seconds ?? 0)));
+        if (routine.MoveNext()) coroutines.Add((owner, routine, time + ((WaitForSeconds)routine.Current).seconds));
     }
 
     public static void Frame(float deltaTime)
