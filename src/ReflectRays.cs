@@ -125,7 +125,7 @@ public class ReflectRays : MonoBehaviour
                 ReflectFurther(hitData.point, hitNext);
 
                 /// Get finish lins with trigger
-                if (hitNext.collider.CompareTag("Finish"))
+                if (hitNext.collider.CompareTag("Finish") && !GameController.freeze)
                 {
                     if(GameController.level == 1)
                     {
@@ -142,8 +142,7 @@ public class ReflectRays : MonoBehaviour
                         notActiveScene[x].SetActive(false);
                     }
 
-                    // The win steps run on every frame in which the ray reaches Finish, so the
-                    // coroutines can be started more than once.
+                    // Freeze stays set until the win coroutines clear it, so the win steps run once.
                     GameController.freeze = true;
                     
                     /// Change activate anim object layer in Canvas

@@ -46,6 +46,8 @@ public class GameTests
     [Fact]
     public void WinningShowsTheNextLevel()
     {
+        // The laser stands outside the level here, so it outlives the level's removal.
+        Program.Find("Laser").transform.parent = null;
         Program.Drag(-2, 2, 1.5f, 2, release: false);
         var finish = Program.Find("Finish");
         Assert.True(finish.GetComponent<Animator>().enabled);
@@ -61,6 +63,10 @@ public class GameTests
         Assert.False(level1.activeInHierarchy);
         Assert.True(Program.Find("Level2").activeInHierarchy);
         Assert.Equal((2, 0, false), (GameController.level, GameController.touchCount, GameController.freeze));
+        // A move in the next level keeps its count: the win's steps ran once.
+        GameController.touchCount = 1;
+        Wait(1);
+        Assert.Equal(1, GameController.touchCount);
     }
 
     [Fact]
