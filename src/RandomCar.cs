@@ -21,7 +21,7 @@ public class RandomCar : MonoBehaviour {
         {
             // The int overload of Random.Range excludes the upper bound, so the index stays within
             // 0 to Length-1. The loop keeps only the last pick.
-            spriteIndex = (int)(Mathf.RoundToInt(Random.Range(0, spriteArray.Length)));
+            spriteIndex = Mathf.RoundToInt(Random.Range(0, spriteArray.Length));
             gameObject.GetComponent<SpriteRenderer>().sprite = spriteArray[spriteIndex];
         }
     }
@@ -42,12 +42,11 @@ public class RandomCar : MonoBehaviour {
     {
         for (int x = 0; x < spriteArray.Length; x++)
         {
-            spriteIndex = (int)(Mathf.RoundToInt(Random.Range(0, spriteArray.Length)));
+            spriteIndex = Mathf.RoundToInt(Random.Range(0, spriteArray.Length));
             gameObject.GetComponent<SpriteRenderer>().sprite = spriteArray[spriteIndex];
         }
         // The upper bound is excluded, so the pause is 1, 2 or 3 whole seconds.
-        int i = Random.Range(1, 4);
-        yield return new WaitForSeconds(i);
+        yield return new WaitForSeconds(Random.Range(1, 4));
         animator.enabled = true;
     }
 
