@@ -11,7 +11,7 @@ public class ReflectRays : MonoBehaviour
     /// <summary>
     /// The length of the drawn segment when the first ray hits nothing.
     /// </summary>
-    private const int Infinity = 3;
+    private const int NoHitLength = 3;
     private int currentReflections;
     /// <summary>
     /// Caps the recursion depth in ReflectFurther so a ray caught between cars cannot recurse
@@ -78,7 +78,7 @@ public class ReflectRays : MonoBehaviour
 
         else 
         {
-            Points.Add(startPoint + (direction - startPoint).normalized * Infinity);
+            Points.Add(startPoint + (direction - startPoint).normalized * NoHitLength);
         }
 
         // positionCount must be set before SetPositions, or the LineRenderer keeps old vertices or
