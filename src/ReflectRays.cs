@@ -169,6 +169,7 @@ public class ReflectRays : MonoBehaviour
 
     public static bool fadeCheck;
 
+    /// <summary>
     /// Wait some time and hiding laser
     /// </summary>
     public IEnumerator WaitWin()

@@ -1,9 +1,10 @@
 using UnityEngine;
 
+/// <summary>
+/// Class to work with panels 
+/// </summary>
 public class SwitcherToPanels : MonoBehaviour
 {
-    /// Class to work with panels 
-    /// </summary>
     public GameObject[] ShowPanel;
     public GameObject[] HidePanel;
 
